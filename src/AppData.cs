@@ -1651,17 +1651,46 @@ namespace main
 		                       int top, 
 		                       string title, 
 		                       int center) {
+			int x = center - width/2;
+			DrawBox(g, x, top, x + width, top + height, 16);
+			g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+			g.DrawString(title, center, top + 2, 18);
 		}
 		
-		/** 影のクリッパに対応できていないため 
-		 * @return */
+		/**
+		 * DrawBoxメソッド
+		 * 影付きの枠を描画します
+		 * 
+		 * @param g      描画オブジェクト
+		 * @param BoxX1  左上X
+		 * @param BoxY1  左上Y
+		 * @param BoxX2  右下X
+		 * @param BoxY2  右下Y
+		 */
 		public void DrawBox(Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2) {
 			DrawBox(g,BoxX1,BoxY1,BoxX2,BoxY2,0);
 		}
 		
-		/** 影のクリッパに対応できていないため 
-		 * @return */
+		/**
+		 * @param head   見出し帯の高さ（0:無し）
+		 */
 		public void DrawBox(Graphics g, int BoxX1, int BoxY1, int BoxX2, int BoxY2, int head) {
+			int w = BoxX2 - BoxX1;
+			int h = BoxY2 - BoxY1;
+			/* 影 */
+			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+			g.FillRect(BoxX1 + 2, BoxY1 + 2, w, h);
+			/* 本体 */
+			g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
+			g.FillRect(BoxX1, BoxY1, w, h);
+			/* 見出し帯 */
+			if(head > 0) {
+				g.SetColor(Graphics.GetColorOfRGB(0, 0, 128));
+				g.FillRect(BoxX1, BoxY1, w, head);
+			}
+			/* 枠 */
+			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+			g.DrawRect(BoxX1, BoxY1, w, h);
 		}
 		
 		/**

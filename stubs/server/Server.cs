@@ -25,7 +25,7 @@ namespace server
 				HttpListenerContext ctx = listener.GetContext();
 				string path  = ctx.Request.Url.AbsolutePath;
 				string name  = path.StartsWith(dir) ? path.Substring(dir.Length) : "";
-				string file  = Path.Combine(AppContext.BaseDirectory, "data", Path.GetFileName(name));
+				string file  = Path.Combine(AppContext.BaseDirectory, name);
 				byte[] body;
 				if(name.EndsWith(".cgi")) {
 					body = Encoding.UTF8.GetBytes(name + ctx.Request.Url.Query);
