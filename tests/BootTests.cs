@@ -57,8 +57,10 @@ public class BootTests {
 		AppData app = Game.Boot();
 		app.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE] = 1;
 		app.SaveSystem();
+		app.sysSave_.lngs[AppData.SYSSAVEL_HIGHSCORE] = 123;   // raised in play, not saved yet
 		AppData.currentSaveSlot_ = 0;
 		Main.Resume();
 		Assert.Equal(1, AppData.currentSaveSlot_);
+		Assert.Equal(123L, app.sysSave_.lngs[AppData.SYSSAVEL_HIGHSCORE]);
 	}
 }

@@ -7,10 +7,10 @@ namespace main
 	/// </summary>
 	public class RecordStoreResume : RecordStoreListener
 	{
-		/** システムセーブから現在のセーブスロットを戻す */
+		/** システムセーブから現在のセーブスロットを戻す（未保存の値を読み直しで消さない） */
 		public void Resume() {
 			AppData app = AppData.GetInstance();
-			if(app.LoadSystem()) {
+			if(app.sysSave_ != null) {
 				AppData.currentSaveSlot_ = app.sysSave_.ints[AppData.SYSSAVEI_CURRENT_SAVE];
 			}
 		}
