@@ -153,6 +153,7 @@ public class SaveTests {
 	[InlineData(true)]
 	public void OlderSavesAreRestoredOnceIntoTheirSlots(bool bit64) {
 		AppData app = Game.Boot();
+		byte[] booted = app.sysSave_.ToByteArray();
 		Directory.CreateDirectory(RecordUtil.folder_);
 		byte[] config = OldConfig(bit64, new[] { "自動1", "手動1", null, "手動2" },
 		                          new[] { 10L, 11L, 0L, 13L }, new[] { 0, 49, 0, 99 });
@@ -187,11 +188,14 @@ public class SaveTests {
 		app.RestorationData();
 		Assert.Equal("手動1", app.sysSave_.strs[AppData.SYSSAVES_SAVE1_NAME]);
 		Directory.Delete(RecordUtil.folder_, true);
+		app.sysSave_.Load(booted);   // the boot's system save, for the tests that run after
+		app.SaveSystem();
 	}
 
 	[Fact]
 	public void BrokenOlderSaveFallsBackToFreshSystemData() {
 		AppData app = Game.Boot();
+		byte[] booted = app.sysSave_.ToByteArray();
 		Directory.CreateDirectory(RecordUtil.folder_);
 		File.WriteAllBytes(Path.Combine(RecordUtil.folder_, "CONFIGDATA"), new byte[100]);
 		app.InitSystemSaveData();
@@ -200,6 +204,8 @@ public class SaveTests {
 		Assert.Equal(AppData.defSysSaveS_[AppData.SYSSAVES_SAVE1_NAME], app.sysSave_.strs[AppData.SYSSAVES_SAVE1_NAME]);
 		Assert.Equal(1, app.sysSave_.ints[AppData.SYSSAVEI_RESTORATION_DATA]);
 		Directory.Delete(RecordUtil.folder_, true);
+		app.sysSave_.Load(booted);   // the boot's system save, for the tests that run after
+		app.SaveSystem();
 	}
 
 	[Fact]
