@@ -318,7 +318,7 @@ namespace main
 			ByteArrayOutputStream bos1   = null;
 			int size;
 			int[] slots = {
-				3, 1, 4, 2
+				RSSYS_AUTO1, RSSYS_SAVE1, RSSYS_AUTO2, RSSYS_SAVE2
 			};
 			
 			bool bit64=false;
@@ -1432,7 +1432,7 @@ namespace main
 					return false;
 				
 				Log.Info("loadSystem_データの読み込み準備");
-				byte[] buf = RecordStore.ReadRecord(RS_SYSTEM, 0);
+				byte[] buf = RecordStore.ReadRecord(RS_SYSTEM, RSSYS_SYSSAVE);
 				InitSystemSaveData();
 				sysSave_.Load(buf);
 				
@@ -1472,7 +1472,7 @@ namespace main
 				Log.Info("saveSystem_準備完了");
 				
 				rs = RecordStore.OpenRecordStore(RS_SYSTEM);
-				rs.WriteRecord(0, sysSave_.ToByteArray());
+				rs.WriteRecord(RSSYS_SYSSAVE, sysSave_.ToByteArray());
 				Log.Info("saveSystem_保存成功");
 			} finally {
 				if(rs != null) {
@@ -1532,7 +1532,7 @@ namespace main
 
 				rs     = RecordStore.OpenRecordStore(RS_SYSTEM);
 				
-				int slot = ( auto ? 3 : 1) + currentSaveSlot_;
+				int slot = ( auto ? RSSYS_AUTO1 : RSSYS_SAVE1) + currentSaveSlot_;
 				
 				rs.WriteRecord(slot, save_.ToByteArray());
 				
@@ -1579,7 +1579,7 @@ namespace main
 				
 				rs     = RecordStore.OpenRecordStore(RS_SYSTEM);
 				
-				byte[] buf      = RecordStore.ReadRecord(RS_SYSTEM, ( auto ? 3 : 1)+currentSaveSlot_);
+				byte[] buf      = RecordStore.ReadRecord(RS_SYSTEM, ( auto ? RSSYS_AUTO1 : RSSYS_SAVE1)+currentSaveSlot_);
 				save_  = new Property(defSaveP_, defSaveI_, defSaveL_, defSaveS_, defSaveB_);
 				save_.Load(buf);
 				bis    = new ByteArrayInputStream(save_.bins[SAVEB_GAMEDATA]);

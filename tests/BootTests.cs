@@ -16,7 +16,7 @@ public class BootTests {
 		Assert.Single(app.resTitle_.img);
 		Assert.Equal(15, app.resSound_.sound.Length);
 		Assert.NotEqual(0, app.sysSave_.ints[AppData.SYSSAVEI_FLAG] & AppData.SYSSAVE_FLAG_RES_DOWNLOADED);
-		Assert.Equal(5, RecordStore.OpenRecordStore(AppData.RS_RESOURCE).GetNumRecords());
+		Assert.Equal(AppData.RES_END, RecordStore.OpenRecordStore(AppData.RS_RESOURCE).GetNumRecords());
 		Assert.NotEmpty(RecordStore.ReadRecord(AppData.RS_SYSTEM, AppData.RSSYS_SYSSAVE));
 	}
 

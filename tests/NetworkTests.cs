@@ -45,7 +45,7 @@ public class NetworkTests {
 		mng.Push(app.frmBoot_);
 		Main.Frame();
 		Assert.True(app.IsTopForm(app.frmTitle_));
-		Assert.Equal(5, RecordStore.OpenRecordStore(AppData.RS_RESOURCE).GetNumRecords());
+		Assert.Equal(AppData.RES_END, RecordStore.OpenRecordStore(AppData.RS_RESOURCE).GetNumRecords());
 		Assert.NotEqual(0, app.sysSave_.ints[AppData.SYSSAVEI_FLAG] & AppData.SYSSAVE_FLAG_RES_DOWNLOADED);
 	}
 }
