@@ -1962,13 +1962,13 @@ namespace main
 			/* 最初のスペースは空押し */
 			for(int i=0;i<StringEx.Length(header);i++) {
 				char c    = StringEx.CharAt(header, i);
-				if(c != ' ') resCom_.seb[seb].DrawFrame(g, (float)x, (float)y, resCom_.img, (int)(c-'0'), -1);
+				if(c != ' ') resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, c-'0', -1);
 				x += w+padding;
 			}
 			/* マイナスも数字扱い */
 			if(minus) {
 				if(45 < resCom_.seb[seb].GetMaxFrame()) {
-					resCom_.seb[seb].DrawFrame(g, (float)x, (float)y, resCom_.img, 45, -1);
+					resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, 45, -1);
 				}else{
 					g.SetColor(Graphics.GetColorOfRGB(255, 255, 255));
 					g.DrawString("-", x+1, y+1, 17);
@@ -1979,14 +1979,14 @@ namespace main
 			}
 			tmp   = value;
 			for(long i=0;i<keta;i++) {
-				resCom_.seb[seb].DrawFrame(g, (float)x, (float)y, resCom_.img, (int)(tmp/div), -1);
+				resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, (int)(tmp/div), -1);
 				tmp  = tmp%div;
 				div /= 10;
 				x += w+padding;
 			}
 			for(int i=0;i<StringEx.Length(footer);i++) {
 				char c    = StringEx.CharAt(footer, i);
-				if(c != ' ') resCom_.seb[seb].DrawFrame(g, (float)x, (float)y, resCom_.img, (int)(c-'0'), -1);
+				if(c != ' ') resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, c-'0', -1);
 				x += w+padding;
 			}
 		}
@@ -2032,7 +2032,7 @@ namespace main
 			/* 最初のスペースは空押し */
 			for(int i=0;i<StringEx.Length(value);i++) {
 				char c    = StringEx.CharAt(value, i);
-				if(c != ' ') resCom_.seb[seb].DrawFrame(g, (float)x, (float)y, resCom_.img, (int)(c-'0'), -1);
+				if(c != ' ') resCom_.seb[seb].DrawFrame(g, x, y, resCom_.img, c-'0', -1);
 				x += w+padding;
 			}
 			
