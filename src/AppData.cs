@@ -509,9 +509,8 @@ namespace main
 					
 				}
 				
-				for(int s=0; s<4; s++) { // GAMEDATA
+				for(int savenum=0; savenum<4; savenum++) { // GAMEDATA
 				
-					int savenum = s;
 					int slot = slots[savenum];
 					
 					byte[] header  = RecordUtil.GetOldSave("SAVEDATA" + savenum);
@@ -1463,8 +1462,7 @@ namespace main
 			Log.Info("saveSystem_開始");
 			
 			try {
-				ByteArrayOutputStream bos = null;
-				bos = new ByteArrayOutputStream();
+				ByteArrayOutputStream bos = new ByteArrayOutputStream();
 				GameForm.Serialize_sys(bos);
 				sysSave_.bins[SYSSAVEB_DATA] = bos.ToByteArray();
 				bos.Close();
@@ -2123,7 +2121,6 @@ namespace main
 		public void DrawSebScale(Graphics g, int x, int y, int width, int height, Seb seb, int frame, int line, int sx, int sy, int swidth, int sheight){
 			
 			ResourceManager rm  = seb.GetManager();
-			int[][] spr        = seb.GetSprites(frame);
 			int[] spr_         = seb.GetSprite(frame, line);
 			if(spr_[1] < 0){
 				return;
