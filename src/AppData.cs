@@ -325,14 +325,14 @@ namespace main
 			
 			try {
 				
-				byte[] Checksrc  = RecordUtil.GetOldSave("CONFIGDATA");
+				byte[] checkSrc  = RecordUtil.GetOldSave("CONFIGDATA");
 				
-				if(Checksrc != null)
-					Log.Info("checkSrc.Length = " + Checksrc.Length);
+				if(checkSrc != null)
+					Log.Info("checkSrc.Length = " + checkSrc.Length);
 				else
 					Log.Info("checkSrc = null");
 
-				if(Checksrc != null && Checksrc.Length >= 3958)
+				if(checkSrc != null && checkSrc.Length >= 3958)
 					bit64 = true;
 				
 				Log.Info("    bit64[" + bit64 + "]");
@@ -550,14 +550,14 @@ namespace main
 					
 					int l = binSize[0];
 					
-					byte[] src6  = new byte[l];
+					byte[] src  = new byte[l];
 					
-					JSystem.Arraycopy(gamebin, wk_offset, src6, 0, l);
+					JSystem.Arraycopy(gamebin, wk_offset, src, 0, l);
 					wk_offset += binSize[0];
 					
 					int i1,i2,i3;
 					
-					is1    = new ByteArrayInputStream(src6);
+					is1    = new ByteArrayInputStream(src);
 					
 					GameForm.SaveVersion   = StreamUtil.ReadInt(is1);
 					GameForm.ZaibatuName   = ReadString_iOS_OLD(is1);
