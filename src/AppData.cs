@@ -1356,7 +1356,7 @@ namespace main
 		 * Maxメソッド
 		 * @param v1 対象値１
 		 * @param v2 対象値２
-		 * @return 処理結果（v1 >= v2 ⇒ v2, others ⇒ v1）
+		 * @return 処理結果（v1 >= v2 ⇒ v1, others ⇒ v2）
 		 */
 		public static int Max(int v1, int v2) {
 			
